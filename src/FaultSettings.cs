@@ -1,6 +1,5 @@
 using System;
 using ACSCommLink;
-using ERDCommLink;
 
 namespace Fenlenex.Model1
 {

@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using Fenlenex.Units;
 using ACSCommLink;
-using Fenlenex.Application;
 using System.Diagnostics;
 
 namespace Fenlenex.Model1

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using Fenlenex.Units;
 using ACSCommLink;
 using System.Xml.Serialization;
-using Fenlenex.Application;
 
 namespace Fenlenex.Model1
 {

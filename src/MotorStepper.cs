@@ -2,7 +2,6 @@ using System;
 using System.Xml.Serialization;
 using Fenlenex.Units;
 using ACSCommLink;
-using Fenlenex.Application;
 
 namespace Fenlenex.Model1
 {
