@@ -301,9 +301,9 @@ namespace Fenlenex.Model1
 		private UserDistanceMeasurement RangeOfMotion_;
 
 		/// <summary>
-		/// The actuator travel converted into turns of the screw
+		/// Turns of the screw per millimetre of travel, from the configured actuator
 		/// </summary>
-		public decimal TurnsPerMM { get; set; }
+		public decimal TurnsPerMM { get { return TurnsPerMm(); } }
 
 
 		/// <summary>
