@@ -67,8 +67,7 @@ namespace Fenlenex.Model1
                                                          new PercentMeasurement { Value = 100, Min = 10, Max = 100, DecimalPlaces = 1 }
                                           ));
             }
-            // Stays zero even though sixteen records now exist.
-            numberOfModeSetupRecords = 0;
+            numberOfModeSetupRecords = ModeSetupRecordList.maxNumberOfModeSetupRecords;
         }
 
         public void UpdateMotionLimits(UserDistanceMeasurement distance,
