@@ -225,8 +225,8 @@ namespace Fenlenex.Model1
 				switch (ConfiguredActuatorType)
 				{
 					case ActuatorType.Fenlenex:
-						// The Fenlenex stroke is compared in system units; the Other branch
-						// compares against the user-unit Value before storing SystemValue.
+						// The Fenlenex stroke is compared and stored in system units, the Other
+						// stroke in user units.
 						if (FenlenexActuator.Stroke.Value != value.SystemValue)
 						{
 							FenlenexActuator.Stroke.Value = value.SystemValue;
@@ -236,7 +236,7 @@ namespace Fenlenex.Model1
 					case ActuatorType.Other:
 						if (OtherActuator.Stroke.Value != value.Value)
 						{
-							OtherActuator.Stroke.Value = value.SystemValue;
+							OtherActuator.Stroke.Value = value.Value;
 							UpdateAndEnforceRangeOfMotion();
 						}
 						break;
@@ -247,16 +247,14 @@ namespace Fenlenex.Model1
 		/// sets the stroke in the current user units, and allows for a settable maximum
 		/// </summary>
 		public  void SetStrokeInUserUnits( decimal newValue){
-			// This check always compares against the Fenlenex stroke, even when the Other actuator
-			// is configured, so FenlenexActuator must not be null.
-			bool needToUpdate = newValue != FenlenexActuator.Stroke.Value;
+			bool needToUpdate = newValue != Stroke.Value;
 			if ( needToUpdate)
                 switch (ConfiguredActuatorType)
                 { 
                     case ActuatorType.Fenlenex:
-                        if (FenlenexActuator != null && newValue != FenlenexActuator.Stroke.Value)
+                        if (FenlenexActuator != null && DistanceConversion.ConvertToMM(newValue, DistanceConversion.UserUnit) != FenlenexActuator.Stroke.Value)
                         {
-                            FenlenexActuator.Stroke.Value = newValue;
+                            FenlenexActuator.Stroke.Value = DistanceConversion.ConvertToMM(newValue, DistanceConversion.UserUnit);
 						    UpdateAndEnforceRangeOfMotion();
                         }
                         break;
@@ -282,7 +280,7 @@ namespace Fenlenex.Model1
 					}
 					break;
 				case ActuatorType.Other:
-					if (OtherActuator != null && newValue != OtherActuator.Stroke.Value)
+					if (OtherActuator != null && newValue != OtherActuator.Stroke.SystemValue)
 					{
 						OtherActuator.Stroke.SystemValue = newValue;
 						UpdateAndEnforceRangeOfMotion();
