@@ -8,7 +8,7 @@ namespace FenlenexMotionInterface
     /// </summary>
     public static class Environment
     {
-        public const string dataFolderName = "FenlenexMotionInterface";
+        private const string dataFolderName = "FenlenexMotionInterface";
 
         public static string ApplicationFolderCatalogPathname(string name)
         {

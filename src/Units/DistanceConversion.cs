@@ -20,7 +20,7 @@ namespace Fenlenex.Units
             return unit == DistanceMeasurement.DistanceUnit.Inch ? value * millimetersPerInch : value;
         }
 
-        public static decimal ConvertFromMM(decimal value, DistanceMeasurement.DistanceUnit unit)
+        internal static decimal ConvertFromMM(decimal value, DistanceMeasurement.DistanceUnit unit)
         {
             return unit == DistanceMeasurement.DistanceUnit.Inch ? value / millimetersPerInch : value;
         }
