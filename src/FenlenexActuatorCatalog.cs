@@ -82,9 +82,10 @@ namespace Fenlenex.Model1
                     }
                     catch(Exception ex)
                     {
-                        // The message is traced, then the original exception is rethrown to the
-                        // caller.
+                        // The message is traced, the unloaded catalog is dropped so the next access
+                        // loads the file again, then the original exception is rethrown to the caller.
                         Trace.WriteLine(string.Format("exception: {0}",ex.Message));
+                        _instance = null;
 						throw;
                     }
 				}

@@ -28,9 +28,11 @@ namespace Fenlenex.Model1
             {
                 if (_instance == null)
                 {
-                    _instance = new FenlenexStepperMotorCatalog();
-                    string catalogPathname = _instance.CatalogPathname();
-                    _instance.Deserialize(catalogPathname);
+                    // Deserialize sets _instance only once the file is loaded, so a failed load is
+                    // tried again on the next access.
+                    FenlenexStepperMotorCatalog catalog = new FenlenexStepperMotorCatalog();
+                    string catalogPathname = catalog.CatalogPathname();
+                    catalog.Deserialize(catalogPathname);
                 }
                 return _instance;
             }

@@ -65,6 +65,32 @@ namespace Fenlenex.Model1.Tests
         }
 
         [Fact]
+        public void MissingFenlenexCatalogFilesThrowUntilTheyAreThere()
+        {
+            string actuators = FenlenexMotionInterface.Environment.ApplicationFolderCatalogPathname(FenlenexActuatorCatalog.defaultFilename);
+            string motors = FenlenexMotionInterface.Environment.ApplicationFolderCatalogPathname(FenlenexStepperMotorCatalog.defaultFilename);
+            File.Move(actuators, actuators + ".away");
+            File.Move(motors, motors + ".away");
+            try
+            {
+                Forget<FenlenexActuatorCatalog>();
+                Forget<FenlenexStepperMotorCatalog>();
+                Assert.Throws<FileNotFoundException>(() => FenlenexActuatorCatalog.Instance);
+                Assert.Throws<FileNotFoundException>(() => FenlenexActuatorCatalog.Instance);
+                Assert.Throws<FileNotFoundException>(() => FenlenexStepperMotorCatalog.Instance);
+                Assert.Throws<FileNotFoundException>(() => FenlenexStepperMotorCatalog.Instance);
+            }
+            finally
+            {
+                File.Move(actuators + ".away", actuators);
+                File.Move(motors + ".away", motors);
+            }
+
+            Assert.Equal(254m, FenlenexActuatorCatalog.Instance.Get("ERD", "10").Stroke.Max);
+            Assert.True(FenlenexStepperMotorCatalog.Instance.ContainsKey("AMS1B1A1"));
+        }
+
+        [Fact]
         public void UnknownCatalogKeysThrow()
         {
             Assert.Throws<KeyNotFoundException>(() => FenlenexActuatorCatalog.Instance.Get("ERD", "99"));
