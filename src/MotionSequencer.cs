@@ -89,13 +89,13 @@ namespace Fenlenex.Model1
             int num = -1;
             for (int i = this.SequenceList.Length - 1; i >= 0; i--)
             {
-                if ((!this.isSequenceUnused(i) && (i < (this.SequenceList.Length - 1))))
+                if (!this.isSequenceUnused(i))
                 {
-                    num = i + 1;
+                    num = (i < (this.SequenceList.Length - 1)) ? (i + 1) : -1;
                     break;
                 }
             }
-            if ((num == -1) && this.isSequenceUnused(0))
+            if ((num == -1) && this.isSequenceUnused(this.SequenceList.Length - 1))
             {
                 num = 0;
             }

@@ -189,6 +189,11 @@ namespace Fenlenex.Model1.Tests
             sequencer.Reset();
             Assert.Equal(0, sequencer.NextUnused());
             Assert.Equal(-1, sequencer.RunNext());
+            sequencer.SequenceList[15] = 1;
+            Assert.Equal(-1, sequencer.NextUnused());
+            sequencer.SequenceList[14] = 1;
+            Assert.Equal(-1, sequencer.NextUnused());
+            sequencer.Reset();
             assembly.Drive.ModeSetupRecordList.Initialize();
         }
 
