@@ -147,9 +147,8 @@ namespace Fenlenex.Model1
         /// </summary>
         public void Run()
         {
-            // The settings are pushed before running so the drive runs the values shown here. Send
-            // errors are caught and only traced, so the run command is still issued after a failed
-            // send.
+            // The settings are pushed before running so the drive runs the values shown here. A
+            // failed send throws, and the run command is not issued.
             SendSettingsToDrive();
             SendDriveCommand(ACSCommAPI.Instance.iRUN, (int)Num);
         }
@@ -187,7 +186,7 @@ namespace Fenlenex.Model1
             try
             {
                 // Stops at the first failing parameter. The rest are not sent and the error is
-                // only traced, not rethrown.
+                // traced, then rethrown.
                 SendDriveValue(acs.iSP, (int)Num, _positionLabel);
                 SendDriveValue(acs.iMOTT, (int)Num, (long)Type);
                 SendDriveValue(acs.iPOS, (int)Num, Distance);
@@ -200,6 +199,7 @@ namespace Fenlenex.Model1
             catch (Exception ex)
             {
                Trace.WriteLine(String.Format("exception: {0}", ex.Message));
+               throw;
             }
         }
 

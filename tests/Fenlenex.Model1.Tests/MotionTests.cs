@@ -143,6 +143,9 @@ namespace Fenlenex.Model1.Tests
             move.Run();
             move.Run();
             Assert.Equal(-40m, DrivePosition());
+            ModeSetupRecord unfilled = new ModeSetupRecord { Num = move.Num, Label = move.Label, Type = move.Type };
+            Assert.Throws<NullReferenceException>(() => unfilled.Run());
+            Assert.Equal(-40m, DrivePosition());
 
             move.Distance.Value = 5;
             move.Type = ModeSetupRecord.MoveType.Absolute;
