@@ -608,14 +608,14 @@ namespace Fenlenex.Model1
 			// else get the settings from the drive
 			FenlenexStepperMotorCatalog fenlenexCatalog = FenlenexStepperMotorCatalog.Instance;
 			OtherStepperMotorCatalog otherCatalog = OtherStepperMotorCatalog.Instance;
-			// The motor is looked up by the Fenlenex actuator's MotorOption in both catalogs,
-			// whichever actuator type is configured. If it is not found, the motor's settings are
-			// read from the drive.
-			if (FenlenexActuator.MotorOption != null && fenlenexCatalog.ContainsKey(FenlenexActuator.MotorOption))
+			// Only the Fenlenex actuator has a MotorOption, so the catalogs are searched only when
+			// it is configured. If the motor is not found, its settings are read from the drive.
+			bool hasMotorOption = ConfiguredActuatorType == ActuatorType.Fenlenex && FenlenexActuator.MotorOption != null;
+			if (hasMotorOption && fenlenexCatalog.ContainsKey(FenlenexActuator.MotorOption))
 			{
 				instance_.Motor = fenlenexCatalog.Get(FenlenexActuator.MotorOption);
 			}
-			else if (FenlenexActuator.MotorOption != null && otherCatalog.ContainsKey(FenlenexActuator.MotorOption))
+			else if (hasMotorOption && otherCatalog.ContainsKey(FenlenexActuator.MotorOption))
 			{
 				instance_.Motor = otherCatalog.Get(FenlenexActuator.MotorOption);
 			}

@@ -93,6 +93,14 @@ namespace Fenlenex.Model1.Tests
             assembly.ReadActuatorSettingsFromDrive();
             Assert.Equal(900m, assembly.Motor.MaxRPM.Value);
             Assert.Equal("AMS1B1A1", assembly.Motor.MotorModel);
+
+            assembly.FenlenexActuator.MotorOption = "AMS1B1A1";
+            assembly.ConfiguredActuatorType = DriveActuatorMotorAssembly.ActuatorType.Other;
+            assembly.SetStrokeInMM(152.4m);
+            assembly.Motor.MaxRPM.Value = 800;
+            assembly.SendSettingsToDrive();
+            assembly.ReadActuatorSettingsFromDrive();
+            Assert.Equal(800m, assembly.Motor.MaxRPM.Value);
         }
 
         [Fact]
