@@ -534,7 +534,7 @@ namespace Fenlenex.Model1
 		{
 			/// Serialize
 			XmlSerializer xs = new XmlSerializer(GetType());
-			StreamWriter sw = new StreamWriter(filename);
+			using StreamWriter sw = new StreamWriter(filename);
 			xs.Serialize(sw, this);
 			sw.Close();
 		}
@@ -542,11 +542,11 @@ namespace Fenlenex.Model1
 		public void Deserialize(string filename)
 		{
 			XmlSerializer xs = new XmlSerializer(GetType());
-			StreamReader sr = new StreamReader(filename);
+			using StreamReader sr = new StreamReader(filename);
 			// DTD processing is prohibited and no resolver is set, so the file cannot pull in
 			// outside entities.
 			XmlReaderSettings settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null };
-			XmlReader reader = XmlReader.Create(sr, settings);
+			using XmlReader reader = XmlReader.Create(sr, settings);
 			DriveActuatorMotorAssembly instance = (DriveActuatorMotorAssembly)xs.Deserialize(reader);
 			// This replaces the shared singleton. Objects that already hold references to the
 			// previous instance keep the old one.

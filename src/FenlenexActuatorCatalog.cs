@@ -194,7 +194,7 @@ namespace Fenlenex.Model1
 			// The whole catalog, including SupportedModels, is written and overwrites any existing
 			// file.
 			XmlSerializer ser = new XmlSerializer(this.GetType());
-			StreamWriter writer = new StreamWriter(filename);
+			using StreamWriter writer = new StreamWriter(filename);
 			ser.Serialize(writer, this);
 			writer.Close();
 		}
@@ -203,7 +203,7 @@ namespace Fenlenex.Model1
 		public void Deserialize(string filename)
 		{
 			XmlSerializer ser = new XmlSerializer(this.GetType());
-			StreamReader reader = new StreamReader(filename);
+			using StreamReader reader = new StreamReader(filename);
 			FenlenexActuatorCatalog catalog = (FenlenexActuatorCatalog)ser.Deserialize(reader);
 			// The result goes to the static _instance, not to this object. Calling this on any
 			// instance replaces the singleton and leaves this object's data unchanged.

@@ -70,7 +70,7 @@ namespace Fenlenex.Model1
         {
             // Write the catalog out to an XML file
             XmlSerializer xmlSerializer = new XmlSerializer(this.GetType());
-            StreamWriter sw = new StreamWriter(filename);
+            using StreamWriter sw = new StreamWriter(filename);
             xmlSerializer.Serialize(sw, this);
             sw.Close();
         }
@@ -83,7 +83,7 @@ namespace Fenlenex.Model1
         {
             // Read the catalog in from the XML file
             XmlSerializer xmlSerializer = new XmlSerializer(this.GetType());
-            StreamReader sr = new StreamReader(filename);
+            using StreamReader sr = new StreamReader(filename);
             XmlReaderSettings readerSettings = new XmlReaderSettings();
             // DTDs are ignored and external resources are not resolved while the file is read.
             readerSettings.DtdProcessing = DtdProcessing.Ignore;

@@ -121,7 +121,7 @@ public class OtherActuatorCatalog
 	{
 		XmlSerializer xml = new XmlSerializer(this.GetType());
 
-		StreamWriter sw = new StreamWriter(this.CatalogPathname());
+		using StreamWriter sw = new StreamWriter(this.CatalogPathname());
 		xml.Serialize(sw, this);
 		sw.Close();
 
@@ -134,7 +134,7 @@ public class OtherActuatorCatalog
 	public void Deserialize(string filename)
 	{
 		XmlSerializer xml = new XmlSerializer(this.GetType());
-		StreamReader sr = new StreamReader(this.CatalogPathname());
+		using StreamReader sr = new StreamReader(this.CatalogPathname());
 		OtherActuatorCatalog foo = (OtherActuatorCatalog) xml.Deserialize(sr);
 		foo.UnsavedChanges = false;
 				

@@ -132,8 +132,8 @@ namespace Fenlenex.Model1
         public void Serialize()
         {
             XmlSerializer serializer = new XmlSerializer(this.GetType());
-            // If Serialize throws, the writer is not closed and UnsavedChanges stays true.
-            System.IO.StreamWriter writer = new System.IO.StreamWriter(CatalogPathname());
+            // If Serialize throws, UnsavedChanges stays true.
+            using System.IO.StreamWriter writer = new System.IO.StreamWriter(CatalogPathname());
 
             serializer.Serialize(writer, this);
             writer.Close();
@@ -143,7 +143,7 @@ namespace Fenlenex.Model1
         public void Deserialize()
         {
             XmlSerializer serializer = new XmlSerializer(this.GetType());
-            System.IO.StreamReader reader = new System.IO.StreamReader(CatalogPathname());
+            using System.IO.StreamReader reader = new System.IO.StreamReader(CatalogPathname());
 
             OtherStepperMotorCatalog o = (OtherStepperMotorCatalog)serializer.Deserialize(reader);
 
