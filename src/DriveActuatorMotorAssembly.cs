@@ -402,8 +402,8 @@ namespace Fenlenex.Model1
 		}
 		public void UpdateAndEnforceRangeOfMotion()
 		{
-			// Any exception here is only traced and then swallowed, so a partly updated range of
-			// motion can remain after a failure.
+			// Any exception here is traced and then rethrown, so the caller learns that the range
+			// of motion may be only partly updated.
 			try {
 				//update the range of motion to configured stoke
                 UserDistanceMeasurement stroke = ConfiguredStroke();
@@ -439,6 +439,7 @@ namespace Fenlenex.Model1
 			catch (Exception ex)
 			{
 				Trace.WriteLine(string.Format( "exception: {0}",ex.Message ));
+				throw;
 			}
 		}
 		public void UpdateRangeOfMotion()
