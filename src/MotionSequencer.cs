@@ -9,7 +9,7 @@ namespace Fenlenex.Model1
     /// </summary>
     public class MotionSequencer
     {
-        public const int MaxSequences = 0x10;
+        public const int MaxSequences = 16;
         public const int UnusedSequence = -1;
         public int[] SequenceList;
         private int skippedCount;
@@ -29,32 +29,32 @@ namespace Fenlenex.Model1
         /// </summary>
         private int FindNextRunnable(int index)
         {
-            int num2 = -1;
+            int nextRunnable = -1;
             for (int i = index; i < this.SequenceList.Length; i++)
             {
                 if (this.IsRunnable(i))
                 {
-                    num2 = i;
+                    nextRunnable = i;
                     break;
                 }
             }
-            if ((num2 == -1) && this.Continuous)
+            if ((nextRunnable == -1) && this.Continuous)
             {
                 for (int j = 0; j < index; j++)
                 {
                     if (this.IsRunnable(j))
                     {
-                        num2 = j;
+                        nextRunnable = j;
                         break;
                     }
                 }
             }
-            return num2;
+            return nextRunnable;
         }
 
         private bool isIndexValid(int index)
         {
-            return ((((index >= 0) && (index <= this.SequenceList.Length)) && (this.SequenceList[index] < DriveActuatorMotorAssembly.Instance.Drive.ModeSetupRecordList.numberOfModeSetupRecords)));
+            return index >= 0 && index <= this.SequenceList.Length && this.SequenceList[index] < DriveActuatorMotorAssembly.Instance.Drive.ModeSetupRecordList.numberOfModeSetupRecords;
         }
 
         /// <summary>
@@ -63,21 +63,21 @@ namespace Fenlenex.Model1
         /// </summary>
         private bool IsRunnable(int index)
         {
-            bool flag = false;
+            bool runnable = false;
             if (this.isIndexValid(index) && !this.isSequenceUnused(index))
             {
                 ModeSetupRecord record = DriveActuatorMotorAssembly.Instance.Drive.ModeSetupRecordList.modeSetupRecords[this.SequenceList[index]];
-                if ((((record.Type != ModeSetupRecord.MoveType.JogNeg) && (record.Type != ModeSetupRecord.MoveType.JogPos)) && ((record.Velocity.Value > 0M) && (record.Accel.Value > 0M))) && (record.Decel.Value > 0M))
+                if (record.Type != ModeSetupRecord.MoveType.JogNeg && record.Type != ModeSetupRecord.MoveType.JogPos && record.Velocity.Value > 0M && record.Accel.Value > 0M && record.Decel.Value > 0M)
                 {
-                    flag = true;
+                    runnable = true;
                 }
             }
-            return flag;
+            return runnable;
         }
 
         private bool isSequenceUnused(int i)
         {
-            return (this.SequenceList[i] == -1);
+            return this.SequenceList[i] == UnusedSequence;
         }
 
         /// <summary>
@@ -86,20 +86,20 @@ namespace Fenlenex.Model1
         /// </summary>
         public int NextUnused()
         {
-            int num = -1;
+            int nextUnused = -1;
             for (int i = this.SequenceList.Length - 1; i >= 0; i--)
             {
                 if (!this.isSequenceUnused(i))
                 {
-                    num = (i < (this.SequenceList.Length - 1)) ? (i + 1) : -1;
+                    nextUnused = (i < (this.SequenceList.Length - 1)) ? (i + 1) : -1;
                     break;
                 }
             }
-            if ((num == -1) && this.isSequenceUnused(this.SequenceList.Length - 1))
+            if ((nextUnused == -1) && this.isSequenceUnused(this.SequenceList.Length - 1))
             {
-                num = 0;
+                nextUnused = 0;
             }
-            return num;
+            return nextUnused;
         }
 
         /// <summary>
@@ -107,10 +107,10 @@ namespace Fenlenex.Model1
         /// </summary>
         public void Reset()
         {
-            this.SequenceList = new int[0x10];
+            this.SequenceList = new int[MaxSequences];
             for (int i = 0; i < this.SequenceList.Length; i++)
             {
-                this.SequenceList[i] = -1;
+                this.SequenceList[i] = UnusedSequence;
             }
             this.RunInProgress = false;
             this.NextPosition = 0;
@@ -139,7 +139,7 @@ namespace Fenlenex.Model1
         /// </summary>
         public int RunNext()
         {
-            int num = -1;
+            int runSlot = -1;
             this.NextPosition = this.FindNextRunnable(this.NextPosition);
             if (this.NextPosition == -1)
             {
@@ -158,7 +158,7 @@ namespace Fenlenex.Model1
                         case ModeSetupRecord.MoveType.Absolute:
                         case ModeSetupRecord.MoveType.IncrPos:
                         case ModeSetupRecord.MoveType.IncrNeg:
-                            num = this.NextPosition;
+                            runSlot = this.NextPosition;
                             this.skippedCount = 0;
                             record.Run();
                             this.RunInProgress = true;
@@ -174,7 +174,7 @@ namespace Fenlenex.Model1
                 }
                 this.SelectNext();
             }
-            return num;
+            return runSlot;
         }
 
         public void Stop()
