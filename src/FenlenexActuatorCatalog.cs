@@ -113,7 +113,7 @@ namespace Fenlenex.Model1
 
             // Max is 8 in, or 203.2 mm. The default Value of 152.4 mm is 6 in and lies within
             // every size's stroke range.
-            var e = new FenlenexActuatorModelSizeCatalogEntry
+            var e06 = new FenlenexActuatorModelSizeCatalogEntry
             {
                 ModelName = "ERD",
                 Size = "06",
@@ -123,15 +123,14 @@ namespace Fenlenex.Model1
                 SupportedMotorOptions = new List<string> { "AMS1A1A1", "AMS1A1C1" }
             };
 
-            e.SupportedNutScrewConfigurations.Add(new NutScrewConfiguration( "SN02", 2 ));
-            e.SupportedNutScrewConfigurations.Add(new NutScrewConfiguration( "SN04", 4 ));
-            e.SupportedNutScrewConfigurations.Add(new NutScrewConfiguration("SN16", 16));
+            e06.SupportedNutScrewConfigurations.Add(new NutScrewConfiguration( "SN02", 2 ));
+            e06.SupportedNutScrewConfigurations.Add(new NutScrewConfiguration( "SN04", 4 ));
+            e06.SupportedNutScrewConfigurations.Add(new NutScrewConfiguration("SN16", 16));
 
- 			AddActuator( e );
+ 			AddActuator( e06 );
 
 
-            // Despite its name, this variable holds size 10.
-            var e06 = new FenlenexActuatorModelSizeCatalogEntry
+            var e10 = new FenlenexActuatorModelSizeCatalogEntry
             {
                 ModelName = "ERD",
                 Size = "10",
@@ -141,11 +140,11 @@ namespace Fenlenex.Model1
                 SupportedMotorOptions = new List<string> { "AMS1B1A1", "AMS1B1C1" }
             };
 
-            e06.SupportedNutScrewConfigurations.Add(new NutScrewConfiguration("SN01", 1));
-            e06.SupportedNutScrewConfigurations.Add(new NutScrewConfiguration("SN02", 2));
-            e06.SupportedNutScrewConfigurations.Add(new NutScrewConfiguration("SN05", 5));
+            e10.SupportedNutScrewConfigurations.Add(new NutScrewConfiguration("SN01", 1));
+            e10.SupportedNutScrewConfigurations.Add(new NutScrewConfiguration("SN02", 2));
+            e10.SupportedNutScrewConfigurations.Add(new NutScrewConfiguration("SN05", 5));
 
-            AddActuator(e06);
+            AddActuator(e10);
 
             var e15 = new FenlenexActuatorModelSizeCatalogEntry
             {

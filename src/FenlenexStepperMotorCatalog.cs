@@ -62,8 +62,7 @@ namespace Fenlenex.Model1
         /// </summary>
         public MotorStepper Get(string str)
         {
-            MotorStepper otos = new MotorStepper(_theCatalog[str]);
-            return otos;
+            return new MotorStepper(_theCatalog[str]);
         }
 
         public void Serialize(string filename)
@@ -88,14 +87,12 @@ namespace Fenlenex.Model1
             // DTDs are ignored and external resources are not resolved while the file is read.
             readerSettings.DtdProcessing = DtdProcessing.Ignore;
             readerSettings.XmlResolver = null;
-            FenlenexStepperMotorCatalog cat = this;
-            cat = (FenlenexStepperMotorCatalog)xmlSerializer.Deserialize(XmlReader.Create(sr, readerSettings));
+            FenlenexStepperMotorCatalog cat = (FenlenexStepperMotorCatalog)xmlSerializer.Deserialize(XmlReader.Create(sr, readerSettings));
             foreach (var kvp in cat._theCatalog)
             {
-                Fenlenex.Model1.MotorStepper otos2 = kvp.Value;
                 // Each motor is given its dictionary key as its model name, since the key is
                 // stored outside the motor in the XML.
-                otos2.MotorModel = kvp.Key;
+                kvp.Value.MotorModel = kvp.Key;
             }
             _instance = cat;
             sr.Close();

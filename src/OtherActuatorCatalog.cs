@@ -80,7 +80,7 @@ public class OtherActuatorCatalog
 
 	public void AddActuator(string model, string description, UserDistanceMeasurement stroke, UserDistanceMeasurement ratioDistance, UserAngularMeasurement ratioRevolutions)
 	{
-		OtherActuator bt = new OtherActuator()
+		OtherActuator actuator = new OtherActuator()
 		{
 			ModelName = model,
 			Description = description,
@@ -91,7 +91,7 @@ public class OtherActuatorCatalog
 
 		// Dictionary.Add throws on a duplicate model name, so an existing entry is never
 		// overwritten.
-		_theCatalog.Add(model, bt);
+		_theCatalog.Add(model, actuator);
 
 		this.UnsavedChanges = true;
 	}
@@ -113,8 +113,7 @@ public class OtherActuatorCatalog
 	{
 		// Returns a new OtherActuator built from the stored entry; an unknown key throws
 		// KeyNotFoundException.
-		OtherActuator ba = new OtherActuator(_theCatalog[str]);
-		return ba;
+		return new OtherActuator(_theCatalog[str]);
 	}
 	
 	public void Serialize()
@@ -135,10 +134,10 @@ public class OtherActuatorCatalog
 	{
 		XmlSerializer xml = new XmlSerializer(this.GetType());
 		using StreamReader sr = new StreamReader(this.CatalogPathname());
-		OtherActuatorCatalog foo = (OtherActuatorCatalog) xml.Deserialize(sr);
-		foo.UnsavedChanges = false;
+		OtherActuatorCatalog catalog = (OtherActuatorCatalog) xml.Deserialize(sr);
+		catalog.UnsavedChanges = false;
 				
-		_instance = foo;
+		_instance = catalog;
 		sr.Close();
 	}
 

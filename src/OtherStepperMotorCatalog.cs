@@ -145,10 +145,10 @@ namespace Fenlenex.Model1
             XmlSerializer serializer = new XmlSerializer(this.GetType());
             using System.IO.StreamReader reader = new System.IO.StreamReader(CatalogPathname());
 
-            OtherStepperMotorCatalog o = (OtherStepperMotorCatalog)serializer.Deserialize(reader);
+            OtherStepperMotorCatalog catalog = (OtherStepperMotorCatalog)serializer.Deserialize(reader);
 
             //properties are not Serializable in dictionaries...
-            foreach (KeyValuePair<string, MotorStepper> kv in o._theCatalog)
+            foreach (KeyValuePair<string, MotorStepper> kv in catalog._theCatalog)
             {
                 // The dictionary key is the authority for the model name, so each value's
                 // MotorModel is reset to match its key.
@@ -157,7 +157,7 @@ namespace Fenlenex.Model1
                 
             // This swaps the singleton for the loaded object; the instance this was called on is
             // no longer the one Instance returns.
-            _instance = o;
+            _instance = catalog;
 
             reader.Close();
         }
