@@ -45,7 +45,7 @@ namespace Fenlenex.Model1
 		/// <summary>
 		/// There are 25.4 mm per inch. Example: 5 turns per inch gives about 0.19685 turns per mm.
 		/// </summary>
-		public decimal TurnsPerMm() { return TurnsPerInch() / (decimal)25.4; }
+		public decimal TurnsPerMm() { return TurnsPerInch() / 25.4M; }
 
 
 
@@ -108,13 +108,13 @@ namespace Fenlenex.Model1
 									Method = HomeMethod.HomeToHardStop,
 									Direction = HomeDirection.HomeDirectionNegative,
 									VelocityToStopOrLimit = new UserVelocityMeasurement(
-										new VelocityMeasurement(){Min=0,Max=0,Value=(decimal)0.5*25.4M}),
+										new VelocityMeasurement(){Min=0,Max=0,Value=0.5M*25.4M}),
 									VelocityToOffset = new UserVelocityMeasurement(
-										new VelocityMeasurement(){Min=0,Max=0,Value=(decimal)1.0*25.4M}),
+										new VelocityMeasurement(){Min=0,Max=0,Value=1M*25.4M}),
 									Accel = new UserAccelerationMeasurement(
-										new AccelerationMeasurement(){Min=0,Max=0,Value=(decimal)0.0*25.4M}),
+										new AccelerationMeasurement(){Min=0,Max=0,Value=0M*25.4M}),
 									Decel = new UserAccelerationMeasurement(
-										new AccelerationMeasurement(){Min=0,Max=0,Value=(decimal)0.0*25.4M}),
+										new AccelerationMeasurement(){Min=0,Max=0,Value=0M*25.4M}),
 									Offset = new UserDistanceMeasurement(
 										new DistanceMeasurement(){Min=-10000,Max=10000,Value=0}),
 									Force = new PercentMeasurement(){Value=100,Min=10},
@@ -141,7 +141,7 @@ namespace Fenlenex.Model1
 											new AccelerationMeasurement() {Min=0,Max=0,Value=0.0M*25.4M}),
 									},
 									CurrentLimits = new CurrentLimits {
-										OverCurrent = new UserCurrentMeasurement() {Value=(decimal)4.4},
+										OverCurrent = new UserCurrentMeasurement() {Value=4.4M},
 										CurrentLimit = new UserCurrentMeasurement() {Value=0},
 										HoldingCurrent = new PercentMeasurement() { 
 												Value=100, 
@@ -151,9 +151,9 @@ namespace Fenlenex.Model1
 										SWNegativeLimit = new UserDistanceMeasurement( 
 											new DistanceMeasurement() {Min=-10000,Max=10000,Value=-10000}),
 										ZoneNegativeLimit = new UserDistanceMeasurement( 
-											new DistanceMeasurement() {Min=-10000,Max=10000,Value=(decimal)5.0}),
+											new DistanceMeasurement() {Min=-10000,Max=10000,Value=5M}),
 										ZonePositiveLimit = new UserDistanceMeasurement( 
-											new DistanceMeasurement() {Min=-10000,Max=10000,Value=(decimal)95.0}),
+											new DistanceMeasurement() {Min=-10000,Max=10000,Value=95M}),
 										SWPositiveLimit = new UserDistanceMeasurement( 
 											new DistanceMeasurement() {Min=-10000,Max=10000,Value=10000}),
 									}
@@ -166,24 +166,24 @@ namespace Fenlenex.Model1
 							RequestedPosition = new UserDistanceMeasurement(
 									new DistanceMeasurement(){Min=-10000,Max=10000,Value=0}),
 							IncrementalMoveDelta = new UserDistanceMeasurement(
-									new DistanceMeasurement(){Min=-10000,Max=10000,Value=(decimal)0.5*25.4M}),
+									new DistanceMeasurement(){Min=-10000,Max=10000,Value=0.5M*25.4M}),
 							RequestedVelocity = new UserVelocityMeasurement(
-									new VelocityMeasurement() {Min=0,Max=0,Value=(decimal)1.0*25.4M}),
+									new VelocityMeasurement() {Min=0,Max=0,Value=1M*25.4M}),
 
 							ActualVelocity = new UserVelocityMeasurement(
 									new VelocityMeasurement() {Min=0,Max=0,Value=0}),
 							Acceleration = new UserAccelerationMeasurement(
-									new AccelerationMeasurement() {Min=0,Max=0,Value=(decimal)10.0*25.4M}),
+									new AccelerationMeasurement() {Min=0,Max=0,Value=10M*25.4M}),
 							Deceleration = new UserAccelerationMeasurement(
-									new AccelerationMeasurement() {Min=0,Max=0,Value=(decimal)10.0*25.4M}),
+									new AccelerationMeasurement() {Min=0,Max=0,Value=10M*25.4M}),
 							ForcePercent = new PercentMeasurement() {Min=10,Value=100},
 
 							JogVelocity = new UserVelocityMeasurement(
-									new VelocityMeasurement() {Min=0,Max=0,Value=(decimal)1.0*25.4M}),
+									new VelocityMeasurement() {Min=0,Max=0,Value=1M*25.4M}),
 							JogAcceleration = new UserAccelerationMeasurement(
-									new AccelerationMeasurement() {Min=0,Max=0,Value=(decimal)10.0*25.4M}),
+									new AccelerationMeasurement() {Min=0,Max=0,Value=10M*25.4M}),
 							JogDeceleration = new UserAccelerationMeasurement(
-									new AccelerationMeasurement() {Min=0,Max=0,Value=(decimal)10.0*25.4M}),
+									new AccelerationMeasurement() {Min=0,Max=0,Value=10M*25.4M}),
 							JogForcePercent = new PercentMeasurement() {Min=10,Value=100}
 						};
 						// The drive must be fully built before its mode list is initialized.
@@ -362,9 +362,9 @@ namespace Fenlenex.Model1
 				boundValue(safetyAndMotionSettings.CurrentLimits.HoldingCurrent);
 
 				//overcurrent time limit
-				safetyAndMotionSettings.CurrentLimits.OverCurrent.Min = (decimal)4.4;
-				safetyAndMotionSettings.CurrentLimits.OverCurrent.Value = (decimal)4.4;
-				safetyAndMotionSettings.CurrentLimits.OverCurrent.Max = (decimal)4.4;
+				safetyAndMotionSettings.CurrentLimits.OverCurrent.Min = 4.4M;
+				safetyAndMotionSettings.CurrentLimits.OverCurrent.Value = 4.4M;
+				safetyAndMotionSettings.CurrentLimits.OverCurrent.Max = 4.4M;
 			}
 		}
 
@@ -548,10 +548,9 @@ namespace Fenlenex.Model1
 			// outside entities.
 			XmlReaderSettings settings = new XmlReaderSettings { DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null };
 			using XmlReader reader = XmlReader.Create(sr, settings);
-			DriveActuatorMotorAssembly instance = (DriveActuatorMotorAssembly)xs.Deserialize(reader);
 			// This replaces the shared singleton. Objects that already hold references to the
 			// previous instance keep the old one.
-			instance_ = instance;
+			instance_ = (DriveActuatorMotorAssembly)xs.Deserialize(reader);
 			reader.Close();
 			sr.Close();
 		}

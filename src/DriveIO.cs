@@ -503,14 +503,14 @@ namespace Fenlenex.Model1
         /// </summary>
         public decimal TurnsPerInch()
         {
-            decimal temp = 0;
+            decimal turnsPerInch = 0;
 
             if (RatioDistance.SystemValue != 0)
             {
                 decimal revsPerMM = RatioRevolutions.Value/ RatioDistance.SystemValue; //rev per mm
-                temp = revsPerMM * 25.4M; //yeah, yeah, really needed a constant
+                turnsPerInch = revsPerMM * 25.4M; //yeah, yeah, really needed a constant
             }
-            return temp;
+            return turnsPerInch;
         }
 
         public void SendSettingsToDrive()
