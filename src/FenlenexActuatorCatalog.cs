@@ -182,9 +182,7 @@ namespace Fenlenex.Model1
         public FenlenexActuatorModelSizeCatalogEntry Get(string model, string size)
         {
             // The returned entry is a new object, but its lists and Stroke are the catalog's own.
-            FenlenexActuatorModelSizeCatalogEntry entry = new FenlenexActuatorModelSizeCatalogEntry(SupportedModels[model].SupportedSizes[size]);
-
-            return entry;
+            return new FenlenexActuatorModelSizeCatalogEntry(SupportedModels[model].SupportedSizes[size]);
         }
 
         // Writes the catalog to an XML file specified in the filename argument

@@ -209,9 +209,7 @@ namespace Fenlenex.Model1
                 }
                 decimal val = resp.ResponseValueDecimal();
 
-                UserDistanceMeasurement value = new UserDistanceMeasurement(new DistanceMeasurement { Value = val});
-
-                return value;
+                return new UserDistanceMeasurement(new DistanceMeasurement { Value = val});
             }
         }
 

@@ -75,7 +75,7 @@ namespace Fenlenex.Model1
         /// </summary>
         public decimal StepsPerRev
         {
-            get { return (Math.Round((360.0m / DegreesPerStep))); }
+            get { return Math.Round(360.0m / DegreesPerStep); }
         }
         public ResistanceMeasurement Resistance { get; set; }
         public InductanceMeasurement Inductance { get; set; }

@@ -124,9 +124,7 @@ namespace Fenlenex.Model1
         /// </summary>
         public MotorStepper Get(string str)
         {        
-            MotorStepper m = new MotorStepper(_theCatalog[str]);
-
-            return m;
+            return new MotorStepper(_theCatalog[str]);
         }
 
         public void Serialize()
